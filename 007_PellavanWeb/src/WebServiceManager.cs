@@ -15,6 +15,7 @@ namespace Pellavan.Web
 		public static WebServiceManager Shared = new WebServiceManager();
 		Queue<WebServiceRequest> requestsQueue;
 		WebServiceRequest activeRequest;
+		WebClient activeClient;
 		System.Timers.Timer timer;
 		private WebServiceManager()
 		{
@@ -46,6 +47,7 @@ namespace Pellavan.Web
 			timer.Start();
 			using (var client = new WebClient())
 			{
+				activeClient = client;
 				if (activeRequest.IsPost)
 					PostActiveRequest(client, activeRequest);
 				else
@@ -65,6 +67,9 @@ namespace Pellavan.Web
 		void DownloadStringCompleted(object sender, DownloadStringCompletedEventArgs e)
 		{
 			(sender as WebClient).DownloadStringCompleted -= DownloadStringCompleted;
+			// A request that timed out has been reported already.
+			if (sender != activeClient)
+				return;
 			WebServiceRequest.ResultType resultType = WebServiceRequest.ResultType.Error;
 			string responseString = "";
 			if (e.Error == null)
@@ -93,6 +98,8 @@ namespace Pellavan.Web
 		}
 		void UploadValuesCompleted(object sender, UploadValuesCompletedEventArgs e)
 		{
+			if (sender != activeClient)
+				return;
 			WebServiceRequest.ResultType resultType = WebServiceRequest.ResultType.Error;
 			Console.WriteLine(e.Error);
 			string responseString = "";
@@ -128,7 +135,9 @@ namespace Pellavan.Web
 		}
 		void RequestTimedout(object source, EventArgs e)
 		{
-			// A timeout reports with a null response and then moves on to the next queued request.
+			// A timeout reports with a null response and then moves on to the next queued request;
+			// the timed-out client's late completion is ignored.
+			activeClient = null;
 			CleanUp(activeRequest.Id, WebServiceRequest.ResultType.Timeout, null);
 		}
 	}
