@@ -1,0 +1,13 @@
+using Pellavan.Sylemex.Models;
+
+namespace Pellavan.Sylemex.Views
+{
+	public class TestsPage : MainListPage
+	{
+		public TestsPage()
+		{
+			model = new TestsListPageViewModel();
+			Initialize();
+		}
+	}
+}
