@@ -30,7 +30,6 @@ namespace Android.App
         public ScreenOrientation RequestedOrientation { get; set; }
         public Android.Content.Res.Resources Resources { get; } = new Android.Content.Res.Resources();
         public Context ApplicationContext { get; } = new Context();
-        public bool IsFinishing { get; private set; }
 
         protected virtual void OnCreate(Bundle savedInstanceState)
         {
@@ -57,7 +56,6 @@ namespace Android.App
 
         public void Finish()
         {
-            IsFinishing = true;
             Running.Remove(this);
         }
     }

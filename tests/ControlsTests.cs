@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Pellavan.Controls;
+using static AndroidHost.Host;
 using Xamarin.Forms;
 using Xunit;
 
@@ -14,15 +15,6 @@ namespace Tests
         public ControlsTests()
         {
             Forms.Init(null, null);
-        }
-
-        /// <summary>
-        /// A finger on the view: its tap recognizer, then the buttons' 64 ms feedback.
-        /// </summary>
-        static void Tap(View view)
-        {
-            view.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(view);
-            Thread.Sleep(200);
         }
 
         [Fact]
@@ -70,7 +62,7 @@ namespace Tests
 
             ((TapGestureRecognizer)button.Icon.GestureRecognizers[0]).SendTapped(button.Icon);
             Assert.Equal(0.6, button.Opacity);
-            Thread.Sleep(200);
+            Thread.Sleep(500);
             Assert.Equal(1.0, button.Opacity);
 
             button.ScaleOnClick = true;

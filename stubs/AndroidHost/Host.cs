@@ -15,6 +15,17 @@ using Xamarin.Forms;
 
 namespace AndroidHost
 {
+    public static class ElementTree
+    {
+        public static IEnumerable<Element> Descendants(this Element element)
+        {
+            yield return element;
+            foreach (var child in ((IElementController)element).LogicalChildren)
+                foreach (var descendant in child.Descendants())
+                    yield return descendant;
+        }
+    }
+
     public class Host
     {
         readonly List<Action> actions = new List<Action>();
@@ -97,20 +108,13 @@ namespace AndroidHost
         /// Waits until taps, timers and page loads are done, giving the shown page its lifecycle
         /// calls and its web views their stand-in, as the renderer would.
         /// </summary>
-        void Settle()
+        public void Settle()
         {
             bool attached;
             do
             {
-                // Taps answer after 64 ms; work the app does in between shows as processor time.
-                Thread.Sleep(100);
-                for (int quiet = 0; quiet < 2;)
-                {
-                    var cpu = System.Diagnostics.Process.GetCurrentProcess().TotalProcessorTime;
-                    Thread.Sleep(50);
-                    bool idle = System.Diagnostics.Process.GetCurrentProcess().TotalProcessorTime - cpu < TimeSpan.FromMilliseconds(5);
-                    quiet = idle && AndroidPlatformServices.Pending == 0 && WebViewStandIn.Loading == 0 ? quiet + 1 : 0;
-                }
+                while (AndroidPlatformServices.Pending > 0 || WebViewStandIn.Loading > 0)
+                    Thread.Sleep(10);
                 var page = CurrentPage;
                 if (page != shownPage)
                 {
@@ -119,21 +123,13 @@ namespace AndroidHost
                     page.SendAppearing();
                 }
                 attached = false;
-                foreach (var webView in Descendants(page).OfType<WebView>().Where(w => !webViews.ContainsKey(w)).ToList())
+                foreach (var webView in page.Descendants().OfType<WebView>().Where(w => !webViews.ContainsKey(w)).ToList())
                 {
                     webViews[webView] = new WebViewStandIn(webView);
                     attached = true;
                 }
             }
             while (attached);
-        }
-
-        static IEnumerable<Element> Descendants(Element element)
-        {
-            yield return element;
-            foreach (var child in ((IElementController)element).LogicalChildren)
-                foreach (var descendant in Descendants(child))
-                    yield return descendant;
         }
 
         /// <summary>
@@ -157,7 +153,7 @@ namespace AndroidHost
             if (tap != null)
             {
                 var view = (View)element;
-                AddAction(text, Name(view), () => tap.SendTapped(view));
+                AddAction(text, Name(view), () => Tap(view));
             }
             else if (element is Label label && !named.Contains(label) && !string.IsNullOrEmpty(label.Text))
             {
@@ -179,11 +175,31 @@ namespace AndroidHost
         }
 
         /// <summary>
+        /// The buttons answer a tap a moment later, by their Tapped or Clicked event (on the
+        /// button, or on the button around the tapped icon): the host waits for it, a second at
+        /// most, as a deactivated button never answers.
+        /// </summary>
+        public static void Tap(View view)
+        {
+            var tap = view.GestureRecognizers.OfType<TapGestureRecognizer>().First();
+            var target = view.GetType().GetEvent("Tapped") != null ? (object)view : view.Parent;
+            var answer = target.GetType().GetEvent("Tapped") ?? target.GetType().GetEvent("Clicked");
+            using (var answered = new ManualResetEventSlim())
+            {
+                EventHandler handler = (sender, e) => answered.Set();
+                answer?.AddEventHandler(target, handler);
+                tap.SendTapped(view);
+                answered.Wait(answer == null ? 0 : 1000);
+                answer?.RemoveEventHandler(target, handler);
+            }
+        }
+
+        /// <summary>
         /// A tappable thing is named by its texts, or else by the texts beside it.
         /// </summary>
         string Name(View view)
         {
-            var labels = Descendants(view).OfType<Label>().ToList();
+            var labels = view.Descendants().OfType<Label>().ToList();
             if (labels.Count == 0 && view.Parent != null)
                 labels = ((IElementController)view.Parent).LogicalChildren.OfType<Label>().ToList();
             labels = labels.Where(l => l.IsVisible && !string.IsNullOrEmpty(l.Text)).ToList();
@@ -198,7 +214,7 @@ namespace AndroidHost
             {
                 int index = i;
                 var cell = cells[i];
-                var labels = Descendants(cell).OfType<Label>().Where(l => !string.IsNullOrEmpty(l.Text)).ToList();
+                var labels = cell.Descendants().OfType<Label>().Where(l => !string.IsNullOrEmpty(l.Text)).ToList();
                 var font = labels.FirstOrDefault()?.FontFamily;
                 AddAction(text, string.Join(" | ", labels.Select(l => l.Text)) + (font == null ? "" : " {" + font + "}"), () => list.NotifyRowTapped(index, cell));
                 foreach (var menuItem in cell.ContextActions)

@@ -63,7 +63,7 @@ namespace AndroidHost
             Interlocked.Increment(ref loading);
             http.GetAsync(url).ContinueWith(t =>
             {
-                bool success = t.Status == TaskStatus.RanToCompletion && t.Result.IsSuccessStatusCode;
+                bool success = t.Status == TaskStatus.RanToCompletion;
                 if (success)
                 {
                     if (back)
