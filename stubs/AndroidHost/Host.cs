@@ -78,7 +78,7 @@ namespace AndroidHost
                     return false;
                 }
             }
-            else if (line.StartsWith("link ") && webViews.Keys.FirstOrDefault(w => FindPage(w) == CurrentPage) is WebView webView)
+            else if (line.StartsWith("link ") && CurrentPage.Descendants().OfType<WebView>().FirstOrDefault() is WebView webView)
             {
                 webViews[webView].Navigate(line.Substring(5).Trim(), false);
             }
@@ -95,13 +95,6 @@ namespace AndroidHost
             }
             Settle();
             return true;
-        }
-
-        static Page FindPage(Element element)
-        {
-            while (element != null && !(element is Page))
-                element = element.Parent;
-            return element as Page;
         }
 
         /// <summary>
