@@ -119,11 +119,16 @@ namespace Xamarin.Forms
         }
     }
 
+    /// <summary>
+    /// The screen of the stand-in's display metrics.
+    /// </summary>
     class AndroidDeviceInfo : DeviceInfo
     {
-        public override Size PixelScreenSize => new Size(1080, 1920);
-        public override Size ScaledScreenSize => new Size(360, 640);
-        public override double ScalingFactor => 3;
+        readonly global::Android.Util.DisplayMetrics metrics = new global::Android.Util.DisplayMetrics();
+
+        public override Size PixelScreenSize => new Size(metrics.WidthPixels, metrics.HeightPixels);
+        public override Size ScaledScreenSize => new Size(metrics.WidthPixels / ScalingFactor, metrics.HeightPixels / ScalingFactor);
+        public override double ScalingFactor => metrics.Density;
     }
 
     class SystemResourcesProvider : ISystemResourcesProvider
