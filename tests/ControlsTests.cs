@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using Pellavan.Controls;
 using static AndroidHost.Host;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace Tests
@@ -34,6 +37,76 @@ namespace Tests
 
             Assert.Equal(new object[] { core, grid }, taps);
             Assert.Equal(0.6, core.Opacity);
+        }
+
+        /// <summary>
+        /// The platform's services, but with a main thread that runs what it is given only when
+        /// the test runs it.
+        /// </summary>
+        public class MainThread : DispatchProxy
+        {
+            public IPlatformServices Platform;
+            public readonly List<Action> Queue = new List<Action>();
+
+            protected override object Invoke(MethodInfo method, object[] args)
+            {
+                if (method.Name != nameof(IPlatformServices.BeginInvokeOnMainThread))
+                    return method.Invoke(Platform, args);
+                lock (Queue)
+                    Queue.Add((Action)args[0]);
+                return null;
+            }
+        }
+
+        [Fact]
+        public void CoreAndGridButtonsAnswerTapsOnTheMainThread()
+        {
+            var platform = Device.PlatformServices;
+            var services = DispatchProxy.Create<IPlatformServices, MainThread>();
+            var mainThread = (MainThread)(object)services;
+            mainThread.Platform = platform;
+            Device.PlatformServices = services;
+            try
+            {
+                var threads = new List<int>();
+                var core = new CoreButton();
+                var grid = new GridButton();
+                core.Tapped += (s, e) => threads.Add(Environment.CurrentManagedThreadId);
+                grid.Tapped += (s, e) => threads.Add(Environment.CurrentManagedThreadId);
+
+                ((TapGestureRecognizer)core.GestureRecognizers[0]).SendTapped(core);
+                ((TapGestureRecognizer)grid.GestureRecognizers[0]).SendTapped(grid);
+                Thread.Sleep(300);
+                Assert.Empty(threads);
+                lock (mainThread.Queue)
+                    foreach (var action in mainThread.Queue.ToArray())
+                        action();
+
+                Assert.Equal(new[] { Environment.CurrentManagedThreadId, Environment.CurrentManagedThreadId }, threads);
+                Assert.Equal((1.0, 1.0), (core.Opacity, grid.Opacity));
+            }
+            finally
+            {
+                Device.PlatformServices = platform;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static void LeaveUndisposed()
+        {
+            new BaseButton();
+            // Its inner button goes first, as when the finalizer reaches that one first.
+            var badge = new BadgeButton();
+            ((CoreButton)badge.Children[0]).Dispose();
+        }
+
+        [Fact]
+        public void ButtonsLeftUndisposedAreFinalizedQuietly()
+        {
+            // A finalizer that throws ends the test host.
+            LeaveUndisposed();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
         }
 
         [Fact]

@@ -38,6 +38,12 @@ namespace Pellavan.Controls
             get { return badgeIcon; }
             set
             {
+                // A new badge replaces the one shown.
+                if (badgeIcon != null)
+                {
+                    Children.Remove(badgeIcon);
+                    Children.Remove(badgeLabel);
+                }
                 badgeIcon = value;
                 // With AbsoluteLayoutFlags.All, x of 1.0 pins the badge to the right edge; it
                 // takes a quarter of the width and height.
@@ -145,7 +151,7 @@ namespace Pellavan.Controls
 
         ~BadgeButton()
         {
-            Dispose(true);
+            Dispose(false);
         }
     }
 }

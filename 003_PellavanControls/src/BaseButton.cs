@@ -38,10 +38,9 @@ namespace Pellavan.Controls
                 return;
             }
             Opacity = 0.6;
-            // Awaiting keeps the resumption on the caller's synchronization context, unlike the
-            // ContinueWith used in CoreButton.
+            // Awaiting keeps the resumption on the caller's synchronization context.
             await System.Threading.Tasks.Task.Delay(64);
-            Opacity = 1;
+            Opacity = (isActivated) ? 1 : 0.6;
             if (isActivated)
             {
                 Clicked?.Invoke(this, EventArgs.Empty);
@@ -104,8 +103,8 @@ namespace Pellavan.Controls
         {
             if (disposing)
             {
-                // Throws if SetIcon was never called, because icon is null.
-                icon.GestureRecognizers.Remove(gestureRecogniser);
+                // SetIcon may never have been called.
+                icon?.GestureRecognizers.Remove(gestureRecogniser);
                 gestureRecogniser = null;
 
                 icon = null;
@@ -123,7 +122,7 @@ namespace Pellavan.Controls
 
         ~BaseButton()
         {
-            Dispose(true);
+            Dispose(false);
         }
     }
 }

@@ -33,16 +33,16 @@ namespace Pellavan.Controls
                 return;
             }
             Opacity = 0.6;
-            // Handlers run on a thread-pool thread after a 64 ms dim; the second check skips the
-            // event if deactivated during the delay.
-            Task.Delay(64).ContinueWith(t =>
+            // Handlers run on the main thread after a 64 ms dim; the second check skips the event
+            // if deactivated during the delay.
+            Task.Delay(64).ContinueWith(t => Device.BeginInvokeOnMainThread(() =>
             {
-                Opacity = 1;
+                Opacity = (isActivated) ? 1 : 0.6;
                 if (isActivated)
                 {
                     Tapped?.Invoke(this, EventArgs.Empty);
                 }
-            });
+            }));
         }
 
         public Label Field
@@ -111,7 +111,7 @@ namespace Pellavan.Controls
 
         ~CoreButton()
         {
-            Dispose(true);
+            Dispose(false);
         }
     }
 }

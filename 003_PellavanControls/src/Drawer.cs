@@ -86,9 +86,9 @@ namespace Pellavan.Controls
             IsVisible = true;
 
             // do animations
-            pageOverlay.FadeTo(0.2, 250);
+            pageOverlay.FadeTo(model.OverlayOpacity, (uint)model.AnimationDuration);
 
-            return drawer.TranslateTo(model.DrawerOrigin.GetXOpen(this, model.Width), 0, 250)
+            return drawer.TranslateTo(model.DrawerOrigin.GetXOpen(this, model.Width), 0, (uint)model.AnimationDuration)
                 .ContinueWith(t =>
                 {
                     isAnimating = false;
@@ -107,9 +107,9 @@ namespace Pellavan.Controls
             isOpen = false;
 
             // do animations
-            pageOverlay.FadeTo(0, 250);
+            pageOverlay.FadeTo(0, (uint)model.AnimationDuration);
 
-            return drawer.TranslateTo(model.DrawerOrigin.GetXClosed(this, model.Width), 0, 250)
+            return drawer.TranslateTo(model.DrawerOrigin.GetXClosed(this, model.Width), 0, (uint)model.AnimationDuration)
                 .ContinueWith(t =>
                 {
                     IsVisible = false;

@@ -46,19 +46,18 @@ namespace Pellavan.Controls
                 return;
             }
             Opacity = 0.6;
-            // The 64 ms dim gives visible feedback before Tapped fires. The continuation runs on
-            // the thread pool, so Opacity and Tapped handlers run off the UI thread.
-            Task.Delay(64).ContinueWith(t =>
+            // The 64 ms dim gives visible feedback before Tapped fires. The continuation hands on
+            // to the main thread, where Opacity and Tapped handlers must run.
+            Task.Delay(64).ContinueWith(t => Device.BeginInvokeOnMainThread(() =>
             {
-                // This always restores full opacity, even if IsActivated was set to false during
-                // the delay, which would otherwise show 0.6.
-                Opacity = 1;
+                // A button deactivated during the delay stays dimmed.
+                Opacity = (isActivated) ? 1 : 0.6;
                 // Checked again because the button may have been deactivated during the delay.
                 if (isActivated)
                 {
                     Tapped?.Invoke(this, EventArgs.Empty);
                 }
-            });
+            }));
         }
 
         public int BadgeNum

@@ -18,6 +18,12 @@ namespace Pellavan.Controls
             get { return badgeIcon; }
             set
             {
+                // A new badge replaces the one shown.
+                if (badgeIcon != null)
+                {
+                    Children.Remove(badgeIcon);
+                    Children.Remove(badgeLabel);
+                }
                 badgeIcon = value;
                 // Badge centered at 90% across and 10% down, inset from the corner unlike
                 // BadgeButton.

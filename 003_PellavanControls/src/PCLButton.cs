@@ -43,8 +43,7 @@ namespace Pellavan.Controls
             set
             {
                 isActivated = value;
-                // Disabled state is shown only by 60% opacity; the tap feedback in OnClickOpacity
-                // resets it to 1.0 even while disabled.
+                // Disabled state is shown only by 60% opacity.
                 this.Opacity = isActivated ? 1.0 : 0.6;
             }
         }
@@ -71,7 +70,7 @@ namespace Pellavan.Controls
         {
             this.Opacity = 0.6;
             await System.Threading.Tasks.Task.Delay(64);
-            this.Opacity = 1.0;
+            this.Opacity = isActivated ? 1.0 : 0.6;
             // Rechecked after the delay because IsActivated may have been cleared meanwhile.
             if (isActivated)
             {
