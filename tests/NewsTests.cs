@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Pellavan.Sylemex;
 using Pellavan.Sylemex.Models;
@@ -83,6 +84,26 @@ namespace Tests
             finally
             {
                 Clean(900003);
+            }
+        }
+
+        [Fact]
+        public void AMessageStoredUnderOneCultureReadsBackUnderAnother()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            var date = new DateTime(2026, 12, 14, 8, 15, 0);
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("en-US");
+                MessagesManager.Shared.AddMessage(new MessageModel { Id = 900004, Title = "Εκδρομή", Body = "Την Παρασκευή", DateCreated = date });
+                CultureInfo.CurrentCulture = new CultureInfo("el-GR");
+
+                Assert.Equal(date, Stored().Single(m => m.Id == 900004).DateCreated);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+                Clean(900004);
             }
         }
     }

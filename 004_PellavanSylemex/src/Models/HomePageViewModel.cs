@@ -192,7 +192,7 @@ namespace Pellavan.Sylemex.Models
 				button.SetLabel(new Label
 				{
 					Text = Text,
-					TextColor = Color.White,
+					TextColor = TextColor,
 					FontSize = TextSize,
 					HorizontalTextAlignment = TextAlignment.Center
 				}, 0.15);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Xamarin.Forms;
 using SQLite;
 
@@ -34,18 +35,18 @@ namespace Pellavan.Sylemex.Models
 		}
 
 		/// <summary>
-		/// Converts using the current culture for both formatting and parsing, so the same culture
-		/// is needed to read it back.
+		/// Converts using the invariant culture for both formatting and parsing, so a change of the
+		/// device's culture does not change how it reads back.
 		/// </summary>
 		public String DttmCreated { 
 			get 
 			{
-				return DateCreated.ToString();
+				return DateCreated.ToString(CultureInfo.InvariantCulture);
 			}
 
 			set
 			{
-				DateCreated = DateTime.Parse(value);
+				DateCreated = DateTime.Parse(value, CultureInfo.InvariantCulture);
 			}
 		}
 

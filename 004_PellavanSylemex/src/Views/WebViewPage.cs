@@ -94,12 +94,12 @@ namespace Pellavan.Sylemex.Views
 		{
 			Tracer.Write(e.Url);
 
-			// PDF links open outside the app, and the current URL is set again so the web view
-			// stays on its page.
+			// PDF links open outside the app, and the navigation is cancelled so the web view stays
+			// on its page.
 			if (e.Url.EndsWith(".pdf"))
 			{
 				Device.OpenUri(new Uri(e.Url));
-				webView.Source = new UrlWebViewSource { Url = (webView.Source as UrlWebViewSource).Url };
+				e.Cancel = true;
 			}
 			else
 			{
