@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Timers;
 namespace Pellavan.Web
@@ -25,6 +26,8 @@ namespace Pellavan.Web
 		}
 		#endregion
 
+		// Pushes, completions and the timer's ticks come from different threads: they take turns.
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		public int PushRequest(WebServiceRequest request)
 		{
 			// A request arriving while another is active waits in the queue; its id is returned at
@@ -64,6 +67,7 @@ namespace Pellavan.Web
 			client.DownloadStringAsync(new Uri(request.Url));
 		}
 
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		void DownloadStringCompleted(object sender, DownloadStringCompletedEventArgs e)
 		{
 			(sender as WebClient).DownloadStringCompleted -= DownloadStringCompleted;
@@ -96,6 +100,7 @@ namespace Pellavan.Web
 			client.UploadValuesCompleted += UploadValuesCompleted;
 			client.UploadValuesAsync(new Uri(request.Url), "POST", postVariables);
 		}
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		void UploadValuesCompleted(object sender, UploadValuesCompletedEventArgs e)
 		{
 			if (sender != activeClient)
@@ -133,8 +138,12 @@ namespace Pellavan.Web
 			if (requestsQueue.Count > 0)
 				PushRequest(requestsQueue.Dequeue());
 		}
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		void RequestTimedout(object source, EventArgs e)
 		{
+			// A tick that waited for a completion finds the timer stopped.
+			if (!timer.Enabled)
+				return;
 			// A timeout reports with a null response and then moves on to the next queued request;
 			// the timed-out client's late completion is ignored.
 			activeClient = null;

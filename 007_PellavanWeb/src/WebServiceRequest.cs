@@ -41,8 +41,7 @@ namespace Pellavan.Web
 			var nameValueCollection = new System.Collections.Specialized.NameValueCollection();
 			foreach (var item in dict)
 			{
-				// A null value in the dictionary throws here.
-				nameValueCollection.Add(item.Key.ToString(), item.Value.ToString());
+				nameValueCollection.Add(item.Key, item.Value);
 			}
 			return nameValueCollection;
 		}
