@@ -20,17 +20,19 @@ namespace Tests
         [Fact]
         public void PushPlacesNodesByTheRulesAndGetChildWithPathFindsThem()
         {
-            // A name with a slash goes under the root's child named before the slash.
-            Tree<string>.ChildDelegate = (parent, tree) => !tree.Value.Contains("/");
+            // A name goes under the node named before its last slash, reached through the children
+            // whose names begin it.
+            Tree<string>.ChildDelegate = (parent, tree) => tree.Value.Substring(0, Math.Max(0, tree.Value.LastIndexOf('/'))) == parent.Value;
             Tree<string>.DescendantDelegate = (parent, tree) => parent.Children.FindIndex(c => tree.Value.StartsWith(c.Value + "/"));
             var root = new Tree<string> { Value = "" };
-            foreach (var name in new[] { "a", "b", "b/x", "b/y" })
+            foreach (var name in new[] { "a", "b", "b/x", "b/y", "b/y/1" })
                 root.Push(new Tree<string> { Value = name });
 
             Assert.Equal(2, root.Children.Count);
             Assert.True(root.Children[0].IsLeaf);
             Assert.Same(root.Children[1], root.Children[1].Children[1].Parent);
             Assert.Equal("b/y", root.GetChildWithPath(new List<int> { 1, 1 }).Value);
+            Assert.Equal("b/y/1", root.GetChildWithPath(new List<int> { 1, 1, 0 }).Value);
             Assert.Null(root.GetChildWithPath(new List<int> { 1, 2 }));
             Assert.Null(root.GetChildWithPath(new List<int> { 0, 0 }));
         }

@@ -37,9 +37,9 @@ namespace Pellavan.Utils
             else
             {
                 int index = DescendantDelegate(this, tree);
-                // Only places the node one level down; Register never re-applies the rules inside
-                // that child. An index out of range is printed and the node is dropped.
-                try { Children[index].Register(tree); }
+                // The child applies the rules again, so the node may go further down. An index out
+                // of range is printed and the node is dropped.
+                try { Children[index].Push(tree); }
                 catch (Exception e) { Console.WriteLine(String.Format("Caught: {0}", e)); }
             }
         }

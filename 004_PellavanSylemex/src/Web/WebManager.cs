@@ -16,7 +16,7 @@ namespace Pellavan.Sylemex.Web
 
 		private WebManager()
 		{
-			Tree<WebPageObject>.ChildDelegate = (parent, tree) => tree.Value.Parent < 0;
+			Tree<WebPageObject>.ChildDelegate = (parent, tree) => tree.Value.Parent < 0 || !parent.IsRoot;
 			Tree<WebPageObject>.DescendantDelegate = (parent, tree) => tree.Value.Parent;
 
 			// Each list starts with its root, followed by the pages pushed under it.
