@@ -29,6 +29,11 @@ namespace Android.Graphics
             return new Bitmap(src.bitmap.Resize(new SKImageInfo(dstWidth, dstHeight), sampling));
         }
 
+        public void Recycle()
+        {
+            bitmap.Dispose();
+        }
+
         public bool Compress(CompressFormat format, int quality, Stream stream)
         {
             return bitmap.Encode(stream, format == CompressFormat.Png ? SKEncodedImageFormat.Png : SKEncodedImageFormat.Jpeg, quality);

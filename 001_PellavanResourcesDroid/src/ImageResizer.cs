@@ -17,6 +17,9 @@ namespace Pellavan.ResourcesDroid
             {
                 // Quality 100 applies to JPEG; PNG is lossless.
                 resized.Compress(isPNG ? Bitmap.CompressFormat.Png : Bitmap.CompressFormat.Jpeg, 100, m);
+                // Their pixels live outside the managed heap until recycled.
+                originalImage.Recycle();
+                resized.Recycle();
                 return m.ToArray();
             }
         }
