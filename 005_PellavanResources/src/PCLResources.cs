@@ -72,8 +72,8 @@ namespace Pellavan.Resources
 		//获取图片数据
 		public byte[] GetImageData(string path)
 		{
-			// The caller owns the returned bytes; this stream itself is never disposed here.
-			Stream st = assembly.GetManifestResourceStream(root + path);
+			// The caller owns the returned bytes.
+			using (Stream st = assembly.GetManifestResourceStream(root + path))
 			using (MemoryStream ms = new MemoryStream())
 			{
 				st.CopyTo(ms);
