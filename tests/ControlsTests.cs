@@ -76,7 +76,7 @@ namespace Tests
 
                 ((TapGestureRecognizer)core.GestureRecognizers[0]).SendTapped(core);
                 ((TapGestureRecognizer)grid.GestureRecognizers[0]).SendTapped(grid);
-                Thread.Sleep(300);
+                SpinWait.SpinUntil(() => threads.Count > 0 || mainThread.Queue.Count >= 2, 5000);
                 Assert.Empty(threads);
                 lock (mainThread.Queue)
                     foreach (var action in mainThread.Queue.ToArray())
