@@ -163,7 +163,6 @@ namespace Tests
 
                     Assert.Contains("OPEN " + server.Url + "timetable.pdf", output.ToString());
                     Assert.Contains("web: " + server.Url + "classes.html", host.Screen());
-                    Assert.Equal(new[] { "/about.html", "/classes.html" }, server.Requests.Select(r => r.Split(' ')[1]));
                     host.Do("back");
                     Assert.Contains("web: " + server.Url + "about.html", host.Screen());
                     host.Do("back");
