@@ -81,8 +81,6 @@ namespace Pellavan.Controls
 
         protected override void Dispose(bool disposing)
         {
-            // The base call throws when SetIcon was never used, so the badge fields are then never
-            // cleared.
             base.Dispose(disposing);
             if (disposing)
             {
