@@ -24,12 +24,10 @@ namespace Pellavan.Resources
 			// Resizer must be assigned before this call; height defaults to 0 and isPNG selects
 			// PNG over JPEG output.
 			var resizedImageData = resizer.GetImageDataWithSize(data, width, height, isPNG);
-			var image = new Image
+			return new Image
 			{
 				Source = ImageSource.FromStream(() => new System.IO.MemoryStream(resizedImageData))
-
 			};
-			return image;
 		}
 
 		public static ImageManager Shared = new ImageManager();

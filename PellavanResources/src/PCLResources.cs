@@ -39,12 +39,10 @@ namespace Pellavan.Resources
 			// throws.
 			Stream stream = assembly.GetManifestResourceStream(root + path);
 
-			string text = "";
 			using (var reader = new System.IO.StreamReader(stream))
 			{
-				text = reader.ReadToEnd();
+				return reader.ReadToEnd();
 			}
-			return text;
 		}
 
 		//从json文件中加载对象

@@ -196,7 +196,7 @@ namespace Pellavan.Sylemex.Models
 					FontSize = TextSize,
 					HorizontalTextAlignment = TextAlignment.Center
 				}, 0.15);
-			};
+			}
 
 			// Only notification buttons get a badge icon.
 			var notificationButton = button as NotificationButton;
