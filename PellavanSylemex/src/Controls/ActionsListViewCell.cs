@@ -11,17 +11,17 @@ namespace Pellavan.Sylemex.Controls
 	{
 		public ActionsListViewCell()
 		{
-			var deleteCell = new MenuItem
+			var deleteAction = new MenuItem
 			{
 				Text = AppManager.Shared.Strings.DeleteText
 			};
 
 			// "." binds the whole cell model, so the handler receives the MessageListCellModel.
-			deleteCell.SetBinding(MenuItem.CommandParameterProperty, new Binding("."));
-			deleteCell.IsDestructive = true;
-			deleteCell.Clicked += DeleteClicked;
+			deleteAction.SetBinding(MenuItem.CommandParameterProperty, new Binding("."));
+			deleteAction.IsDestructive = true;
+			deleteAction.Clicked += DeleteClicked;
 
-			ContextActions.Add(deleteCell);
+			ContextActions.Add(deleteAction);
 		}
 
 		private void DeleteClicked(object sender, EventArgs e)
