@@ -135,7 +135,8 @@ namespace Tests
 
             ((TapGestureRecognizer)button.Icon.GestureRecognizers[0]).SendTapped(button.Icon);
             Assert.Equal(0.6, button.Opacity);
-            Thread.Sleep(500);
+            // Clicked comes after the opacity is restored; wait for it, not for a fixed time.
+            Assert.True(SpinWait.SpinUntil(() => clicks == 1, 10000));
             Assert.Equal(1.0, button.Opacity);
 
             button.ScaleOnClick = true;
